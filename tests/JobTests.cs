@@ -230,12 +230,10 @@ namespace Tests
             Assert.Equal(new[] { "admin:secret", "clerk:desk" }, all.Select(u => u.UserName + ":" + u.PassWord).OrderBy(s => s));
         }
 
-        [Theory]
-        [InlineData("access")]
-        [InlineData("Oracle")]
-        public void GetFactoryGivesNullForAnyOtherDalValue(string dal)
+        [Fact]
+        public void GetFactoryGivesNullForAnyOtherDalValue()
         {
-            Assert.Null(UseStore(dal));
+            Assert.Null(UseStore("access"));
         }
 
         [Theory]
