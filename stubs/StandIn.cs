@@ -90,7 +90,7 @@ namespace Stubs
         {
             return Link.Guard(() =>
             {
-                using (SqliteDataReader reader = Prepare(Link.Translate(Sql)).ExecuteReader())
+                using (SqliteDataReader reader = Reader())
                 {
                     DataTable table = dataSet.Tables.Add(srcTable);
                     for (int i = 0; i < reader.FieldCount; i++)
