@@ -124,6 +124,7 @@ namespace Stubs
         public bool Read() { return link.Guard(() => reader.Read()); }
         public int GetInt32(int i) { return reader.GetInt32(i); }
         public string GetString(int i) { return reader.GetString(i); }
+        public object this[int i] => reader[i];
 
         public void Close()
         {

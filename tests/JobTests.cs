@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Data;
 using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.Linq;
@@ -57,6 +58,16 @@ namespace Tests
             return new Room { Roomnumber = number, Bednumber = 2, Description = "room " + number, State = "free", Guessnumber = 3, TypeId = new RoomType { Typename = typeName } };
         }
 
+        // Adds the type Suite (id 3) with no remark: a database null, as the schema allows.
+        private static void AddSuiteWithoutRemark(string dal)
+        {
+            string sql = "insert into RoomType(TypeName,TypePrice,IsAddBed,AddBedPrice) values('Suite',800,'no',0)";
+            if (dal == "Access")
+                DBUtility.AccessHelper.ExecuteNonQuery(DBUtility.AccessHelper.AccessConnString, sql, CommandType.Text, null);
+            else
+                DBUtility.SQLHelper.ExecuteNonQuery(DBUtility.SQLHelper.SQLConnString, sql, CommandType.Text, null);
+        }
+
         private static string[] Numbers(IEnumerable<Room> list) { return list.Select(r => r.Roomnumber).ToArray(); }
 
         [Theory]
@@ -97,6 +108,10 @@ namespace Tests
             Assert.Equal(1, roomTypes.SelectRoomTypeByTypeName("Single").Typeid);
             Assert.Null(roomTypes.SelectRoomTypeByID(9));
             Assert.Null(roomTypes.SelectRoomTypeByTypeName("Sing"));
+
+            AddSuiteWithoutRemark(dal);
+            Assert.Equal(string.Empty, roomTypes.SelectRoomTypeByID(3).Remark);
+            Assert.Equal(string.Empty, roomTypes.SelectRoomTypeByTypeName("Suite").Remark);
         }
 
         [Theory]
@@ -108,6 +123,9 @@ namespace Tests
             IList<RoomType> found = roomTypes.GetRoomTypeByTypeName("%ou%");
             Assert.Equal("Double", Assert.Single(found).Typename);
             Assert.Equal(300.0, found[0].Typeprice);
+
+            AddSuiteWithoutRemark(dal);
+            Assert.Equal(new[] { "Single", "Suite" }, roomTypes.GetRoomTypeByTypeName("S%").Select(t => t.Typename));
         }
 
         [Theory]

@@ -108,7 +108,7 @@ namespace AccessDAL
                         _roomType.Typeprice = Convert.ToDouble(_dr.GetInt32(2));
                         _roomType.Isaddbed = _dr.GetString(3);
                         _roomType.Addbedprice = Convert.ToDouble(_dr.GetInt32(4));
-                        _roomType.Remark = _dr.GetString(5);
+                        _roomType.Remark = _dr[5].ToString();
 
                         _dr.Close();
                     }
@@ -156,7 +156,7 @@ namespace AccessDAL
                         _roomType.Typeprice = Convert.ToDouble(_dr.GetInt32(2));
                         _roomType.Isaddbed = _dr.GetString(3);
                         _roomType.Addbedprice = Convert.ToDouble(_dr.GetInt32(4));
-                        _roomType.Remark = _dr.GetString(5);
+                        _roomType.Remark = _dr[5].ToString();
 
                         _dr.Close();
                     }
@@ -209,7 +209,7 @@ namespace AccessDAL
                             _roomType.Typeprice = Convert.ToDouble(_dr.GetInt32(2));
                             _roomType.Isaddbed = _dr.GetString(3);
                             _roomType.Addbedprice = Convert.ToDouble(_dr.GetInt32(4));
-                            _roomType.Remark = _dr.GetString(5);
+                            _roomType.Remark = _dr[5].ToString();
 
                             list.Add(_roomType);
                         }

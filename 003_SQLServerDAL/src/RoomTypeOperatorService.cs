@@ -109,7 +109,7 @@ namespace SQLServerDAL
                         roomtype.Typeprice = Convert.ToDouble(reader.GetInt32(2));
                         roomtype.Isaddbed = reader.GetString(3);
                         roomtype.Addbedprice = Convert.ToDouble(reader.GetInt32(4));
-                        roomtype.Remark = reader.GetString(5);
+                        roomtype.Remark = reader[5].ToString();
 
                         reader.Close();
                     }
@@ -160,7 +160,7 @@ namespace SQLServerDAL
                         roomtype.Typeprice = Convert.ToDouble(reader.GetInt32(2));
                         roomtype.Isaddbed = reader.GetString(3);
                         roomtype.Addbedprice = Convert.ToDouble(reader.GetInt32(4));
-                        roomtype.Remark = reader.GetString(5);
+                        roomtype.Remark = reader[5].ToString();
 
                         reader.Close();
                     }
@@ -212,7 +212,7 @@ namespace SQLServerDAL
                             roomtype.Typeprice = Convert.ToDouble(reader.GetInt32(2));
                             roomtype.Isaddbed = reader.GetString(3);
                             roomtype.Addbedprice = Convert.ToDouble(reader.GetInt32(4));
-                            roomtype.Remark = reader.GetString(5);
+                            roomtype.Remark = reader[5].ToString();
 
                             list.Add(roomtype);
                         }
