@@ -107,7 +107,7 @@ namespace Stubs
         }
     }
 
-    public abstract class StandInReader
+    public abstract class StandInReader : IDisposable
     {
         private readonly SqliteDataReader reader;
         private readonly StandInConnection link;
@@ -132,5 +132,7 @@ namespace Stubs
             if (closeConnection)
                 link.Close();
         }
+
+        public void Dispose() { Close(); }
     }
 }

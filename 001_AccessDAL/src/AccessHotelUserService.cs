@@ -88,7 +88,7 @@ namespace AccessDAL
 
             try
             {
-                OleDbDataReader _dr = AccessHelper.ExecuteReader(AccessHelper.AccessConnString, CommandType.Text, strSql.ToString(),null);
+                using OleDbDataReader _dr = AccessHelper.ExecuteReader(AccessHelper.AccessConnString, CommandType.Text, strSql.ToString(),null);
 
                 while (_dr.Read())
                 {

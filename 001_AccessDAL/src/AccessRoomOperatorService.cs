@@ -97,7 +97,7 @@ namespace AccessDAL
                     _cmd.CommandText = sql;
                     _cmd.Connection = _con;
                     _cmd.Parameters.Add(PARM_ROOM_ID, OleDbType.Integer).Value = id;
-                    OleDbDataReader _dr = _cmd.ExecuteReader();
+                    using OleDbDataReader _dr = _cmd.ExecuteReader();
 
                     if (_dr.Read())
                     {

@@ -98,7 +98,7 @@ namespace AccessDAL
 
                     _cmd = new OleDbCommand(sql, _con);
                     _cmd.Parameters.Add(PARM_TYPE_ID, OleDbType.Integer).Value = id;
-                    OleDbDataReader _dr = _cmd.ExecuteReader();
+                    using OleDbDataReader _dr = _cmd.ExecuteReader();
 
                     if (_dr.Read())
                     {
@@ -146,7 +146,7 @@ namespace AccessDAL
 
                     _cmd = new OleDbCommand(sql, _con);
                     _cmd.Parameters.Add(PARM_TYPE_NAME, OleDbType.VarChar).Value = name;
-                    OleDbDataReader _dr = _cmd.ExecuteReader();
+                    using OleDbDataReader _dr = _cmd.ExecuteReader();
 
                     if (_dr.Read())
                     {
@@ -195,7 +195,7 @@ namespace AccessDAL
                     _cmd = new OleDbCommand(sql, _con);
                     _cmd.Parameters.Add(PARM_TYPE_NAME, OleDbType.VarChar).Value = LikePattern(name);
 
-                    OleDbDataReader _dr = _cmd.ExecuteReader();
+                    using OleDbDataReader _dr = _cmd.ExecuteReader();
                     if (!_dr.HasRows)
                         list = null;
                     else

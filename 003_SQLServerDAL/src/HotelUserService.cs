@@ -89,7 +89,7 @@ namespace SQLServerDAL
 
             try
             {
-                SqlDataReader reader = SQLHelper.ExecuteReader(SQLHelper.SQLConnString, CommandType.Text,strSql.ToString());
+                using SqlDataReader reader = SQLHelper.ExecuteReader(SQLHelper.SQLConnString, CommandType.Text,strSql.ToString());
 
                 while (reader.Read())
                 {

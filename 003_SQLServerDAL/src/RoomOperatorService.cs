@@ -109,7 +109,7 @@ namespace SQLServerDAL
                     _cmd.Parameters.Add(PARM_ROOM_ID, SqlDbType.Int).Value = id;
 
 
-                    SqlDataReader reader = _cmd.ExecuteReader();
+                    using SqlDataReader reader = _cmd.ExecuteReader();
 
                     if (reader.Read())
                     {

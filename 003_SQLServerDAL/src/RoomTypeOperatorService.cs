@@ -98,7 +98,7 @@ namespace SQLServerDAL
                     _cmd = new SqlCommand(sql, _con);
                     _cmd.Parameters.Add(PARM_TYPE_ID, SqlDbType.Int).Value = id;
 
-                    SqlDataReader reader = _cmd.ExecuteReader();
+                    using SqlDataReader reader = _cmd.ExecuteReader();
 
                     if (reader.Read())
                     {
@@ -149,7 +149,7 @@ namespace SQLServerDAL
                     _cmd = new SqlCommand(sql, _con);
                     _cmd.Parameters.Add(PARM_TYPE_NAME, SqlDbType.VarChar).Value = name;
 
-                    SqlDataReader reader = _cmd.ExecuteReader();
+                    using SqlDataReader reader = _cmd.ExecuteReader();
 
                     if (reader.Read())
                     {
@@ -195,7 +195,7 @@ namespace SQLServerDAL
                     _adapter = new SqlDataAdapter(sql, _con);
                     _cmd = new SqlCommand(sql, _con);
                     _cmd.Parameters.Add(PARM_TYPE_NAME, SqlDbType.VarChar).Value = name ?? string.Empty;
-                    SqlDataReader reader = _cmd.ExecuteReader();
+                    using SqlDataReader reader = _cmd.ExecuteReader();
                     
                     if (!reader.HasRows)
                     {
