@@ -94,7 +94,7 @@ namespace Tests
             Assert.Equal(new[] { 1, 2, 3 }, all.Select(t => t.Typeid));
             RoomType single = all[0];
             Assert.Equal((200.0, "yes", 50.0, "Single room"), (single.Typeprice, single.Isaddbed, single.Addbedprice, single.Remark));
-            Assert.Equal(dal == "Access" ? 60 : 39, all[2].Remark.Length);
+            Assert.Equal(dal == "Access" ? 60 : 40, all[2].Remark.Length);
         }
 
         [Theory]

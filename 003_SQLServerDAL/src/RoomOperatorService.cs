@@ -42,7 +42,7 @@ namespace SQLServerDAL
         {
             _con = new SqlConnection(SQLHelper.SQLConnString);
 
-            string sql = "select RoomId,Number,BedNumber,SubString(Description,0,40) as ShortDescription,State,GuessNumber,TypeID from Room order by Number";
+            string sql = "select RoomId,Number,BedNumber,SubString(Description,1,40) as ShortDescription,State,GuessNumber,TypeID from Room order by Number";
 
             IList<Room> list = new List<Room>();
 
@@ -190,7 +190,7 @@ namespace SQLServerDAL
         public IList<Room> GetAllRoomsByTypeId(int roomTypeId)
         {
             _con = new SqlConnection(SQLHelper.SQLConnString);
-            string sql = "select RoomId,Number,BedNumber,SubString(Description,0,40) as ShortDescription,State,GuessNumber,TypeID from Room where TypeID="+roomTypeId;
+            string sql = "select RoomId,Number,BedNumber,SubString(Description,1,40) as ShortDescription,State,GuessNumber,TypeID from Room where TypeID="+roomTypeId;
 
             IList<Room> list = new List<Room>();
 
@@ -245,7 +245,7 @@ namespace SQLServerDAL
         public IList<Room> SelectRoomByNumber(string number)
         {
             _con = new SqlConnection(SQLHelper.SQLConnString);
-            string sql = "select RoomId,Number,BedNumber,SubString(Description,0,40) as ShortDescription,State,GuessNumber,TypeID from Room where Number like "+PARM_ROOM_NUMBER+" + '%'";
+            string sql = "select RoomId,Number,BedNumber,SubString(Description,1,40) as ShortDescription,State,GuessNumber,TypeID from Room where Number like "+PARM_ROOM_NUMBER+" + '%'";
 
             IList<Room> list = new List<Room>();
 

@@ -36,7 +36,7 @@ namespace SQLServerDAL
         public IList<RoomType> SelectAllDataByRoomType()
         {
             _con = new SqlConnection(SQLHelper.SQLConnString);
-            string sql = "select TypeId,TypeName,TypePrice,IsAddBed,AddBedPrice,SubString(Remark,0,40) as ShortRemark from RoomType ";
+            string sql = "select TypeId,TypeName,TypePrice,IsAddBed,AddBedPrice,SubString(Remark,1,40) as ShortRemark from RoomType ";
 
             IList<RoomType> list = new List<RoomType>();
 
