@@ -54,7 +54,7 @@ namespace Example
             DbConnectionStringBuilder keys = new DbConnectionStringBuilder { ConnectionString = connString };
             File.Delete((string)keys[access ? "Data Source" : "AttachDbFilename"]);
 
-            string script = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, access ? "001_AccessDAL" : "003_SQLServerDAL", "Hotel.sql"));
+            string script = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, access ? "AccessDAL" : "SQLServerDAL", "Hotel.sql"));
             if (access)
                 AccessHelper.ExecuteNonQuery(connString, script, CommandType.Text);
             else
