@@ -326,7 +326,7 @@ namespace AccessDAL
                 oleParm[0] = new OleDbParameter("@RoomID", OleDbType.Integer);
                 oleParm[0].Value = room.Roomid;
 
-                rint = AccessHelper.ExecuteNonQuery(AccessHelper.AccessConnString, strSql.ToString(), CommandType.Text, oleParm);
+                rint = AccessHelper.ExecuteNonQuery(AccessHelper.AccessConnString, strSql, CommandType.Text, oleParm);
             }
             catch (OleDbException oleE)
             {

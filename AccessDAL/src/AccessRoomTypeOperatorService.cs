@@ -57,7 +57,7 @@ namespace AccessDAL
                         roomType.Typeid = Convert.ToInt32(ds.Tables["RoomType"].Rows[i][0]);
                         roomType.Typename = ds.Tables["RoomType"].Rows[i][1].ToString();
                         roomType.Typeprice = Convert.ToDouble(ds.Tables["RoomType"].Rows[i][2]);
-                        roomType.Isaddbed = Convert.ToString(ds.Tables["RoomType"].Rows[i][3].ToString());
+                        roomType.Isaddbed = ds.Tables["RoomType"].Rows[i][3].ToString();
                         roomType.Addbedprice = Convert.ToDouble(ds.Tables["RoomType"].Rows[i][4]);
                         roomType.Remark = ds.Tables["RoomType"].Rows[i][5].ToString();
 
@@ -312,7 +312,7 @@ namespace AccessDAL
                 oleParm[0] = new OleDbParameter(PARM_TYPE_ID, OleDbType.Integer);
                 oleParm[0].Value = roomtype.Typeid;
 
-                rint = AccessHelper.ExecuteNonQuery(AccessHelper.AccessConnString, strSql.ToString(), CommandType.Text, oleParm);
+                rint = AccessHelper.ExecuteNonQuery(AccessHelper.AccessConnString, strSql, CommandType.Text, oleParm);
             }
             catch (OleDbException oleE)
             {

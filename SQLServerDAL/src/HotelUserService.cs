@@ -29,7 +29,7 @@ namespace SQLServerDAL
             {
                 SqlParameter[] parameters = new SqlParameter[1];
                 parameters[0] = new SqlParameter(PARM_USER_NAME, SqlDbType.NVarChar);
-                parameters[0].Value = (object)userName ?? string.Empty;
+                parameters[0].Value = userName ?? string.Empty;
 
                 string passwordString = SQLHelper.ExecuteScalar(SQLHelper.SQLConnString, CommandType.Text, strSql.ToString(), parameters);
 
