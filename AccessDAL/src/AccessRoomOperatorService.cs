@@ -281,11 +281,8 @@ namespace AccessDAL
             {
                 OleDbParameter[] _oleParsUpd = new OleDbParameter[7];
                 int i = 0;
-                OleDbParameter[] _oleParmC;
-                _oleParmC = CreateParameters();
-                for (int j = 0; j < _oleParmC.Length; j++)
+                foreach (OleDbParameter par in CreateParameters())
                 {
-                    OleDbParameter par = _oleParmC[j];
                     _oleParsUpd[i] = par;
                     i++;
                 }
