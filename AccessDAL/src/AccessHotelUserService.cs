@@ -18,7 +18,7 @@ namespace AccessDAL
         {
           
             StringBuilder strBui = new StringBuilder();
-            string rint = string.Empty;
+            string password = string.Empty;
 
 
             strBui.Append("select Paw from HotelUser where AccountID=").Append(PARM_ACCOUNT_ID);
@@ -28,10 +28,10 @@ namespace AccessDAL
                 OleDbParameter[] oleParm = new OleDbParameter[1];
                 oleParm[0] = new OleDbParameter(PARM_ACCOUNT_ID, OleDbType.VarChar);
                 oleParm[0].Value = userName ?? string.Empty;
-                string strSql = AccessHelper.ExecuteScalar(AccessHelper.AccessConnString, CommandType.Text, strBui.ToString(), oleParm);
-                if (!string.IsNullOrEmpty(strSql))
+                string passwordString = AccessHelper.ExecuteScalar(AccessHelper.AccessConnString, CommandType.Text, strBui.ToString(), oleParm);
+                if (!string.IsNullOrEmpty(passwordString))
                 {
-                    rint = strSql;
+                    password = passwordString;
                 }
             }
             catch (Exception ex)
@@ -40,7 +40,7 @@ namespace AccessDAL
                 throw ex;
             }
 
-            return rint;
+            return password;
         }
 
         public bool AddUser(Model.HotelUser user)
